@@ -586,7 +586,7 @@ namespace FwUtils
 
                // A missing attribute converts to 0 instead of throwing.
                int type = Convert.ToInt32(node.Attributes?["Type"]?.InnerText);
-               int subType = Convert.ToInt32(node.Attributes?["SubType"]?.InnerText);
+               int subType = Convert.ToInt32(node.Attributes?["Subtype"]?.InnerText);
                string key = node.Attributes?["LocKey"]?.InnerText;
                string desc = node.Attributes?["Desc"]?.InnerText;
 
@@ -676,9 +676,9 @@ namespace FwUtils
                         if (localProductsDictionary.ContainsKey(product.Key) &&
                             product.Value.Date > localProductsDictionary[product.Key].Date)
                         {
-                           // Product lines are limited here, and once the count passes 10 a
-                           // summary line reports the remainder.
-                           if (counter < 11)
+                           // Ten product lines at most; once the count passes 10 a summary
+                           // line reports the remainder.
+                           if (counter < 10)
                               sb.AppendLine(
                                  $" - {LocString.KeyToString(product.Value.LocKey)} ({product.Value.Date.ToShortDateString()})");
                            counter++;
