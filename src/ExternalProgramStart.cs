@@ -37,7 +37,7 @@ namespace FwUtils
 			log.Debug($@"Start process ""{startInfo.FileName} {startInfo.Arguments}"" in WorkingDirectory {startInfo.WorkingDirectory}");
 			log.Debug($@"Start process PATH: {startInfo.EnvironmentVariables["PATH"]}");
 			// When no process is started, output stays null and null is returned.
-			var process = Process.Start(startInfo);
+			using var process = Process.Start(startInfo);
 			// Reading all output before waiting keeps the child from blocking on a full pipe
 			// buffer. ReadToEnd returns only once the program closes its output, so the 30 second
 			// limit counts from then.

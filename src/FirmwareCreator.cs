@@ -357,11 +357,12 @@ namespace FwUtils
                {
                   var hex = hexFileInfo;
                   FileInfo hexFileInfo1 = new FileInfo(hex.path);
-                  // The outer type and subtype are overwritten by each parsed file. The Type and
-                  // Subtype attributes written later carry the values from the last successfully
-                  // parsed hex, not the ones from the device entry.
-                  if (GetTypeAndRevision(hex.path, out type, out subType, out int revision))
+                  // The Type and Subtype attributes written later carry the values from the last
+                  // successfully parsed hex, or the device entry's when no hex parses.
+                  if (GetTypeAndRevision(hex.path, out int hexType, out int hexSubType, out int revision))
                   {
+                     type = hexType;
+                     subType = hexSubType;
                      string strDate;
                      var fileVersion = hex.date;
                      var svnDate = LoadDateSvn(hex.path);

@@ -28,6 +28,7 @@ namespace FwUtils.Tests
 		{
 			var bu = new FwDeviceInfo { Type = 25, SubType = 3 };
 			bu.HexFiles[0] = new HexFileInfo { path = Write("bu_lon.hex", ":020000807907FE"), date = march, chip = "M1" };
+			bu.HexFiles[1] = new HexFileInfo { path = Write("bu_boot.hex", ":00000001FF"), Order = 1 };
 			var bupa = new FwDeviceInfo { Type = 25, SubType = 4, Generation = 1, CustomDescription = "два чипа" };
 			bupa.HexFiles[2] = new HexFileInfo { path = Write("bupa_b.hex", ":020000809905E0"), date = april, chip = "M2", Order = 2 };
 			bupa.HexFiles[1] = new HexFileInfo { path = Write("bupa_a.hex", ":020000809905E0"), date = may, chip = "M1", Order = 1 };
@@ -37,7 +38,7 @@ namespace FwUtils.Tests
 			var firmware = XDocument.Load(Path.Combine(dir, "fw_info_v3.xml")).Root.Element("Firmware");
 			var products = firmware.Element("SubProducts").Elements().ToArray();
 			Assert.Equal(new[] { "Product", "Product_G1" }, products.Select(product => product.Name.LocalName));
-			Assert.Equal("BU", (string)products[0].Attribute("Name"));
+			Assert.Equal("BU 25 3", $"{products[0].Attribute("Name").Value} {products[0].Attribute("Type").Value} {products[0].Attribute("Subtype").Value}");
 			Assert.Equal(may, (string)products[1].Attribute("Date"));
 			Assert.Equal("два чипа", (string)products[1].Attribute("Desc"));
 			Assert.Equal(new[] { "bupa_a.hex", "bupa_b.hex" }, products[1].Elements("Hex").Select(hex => (string)hex.Attribute("Path")));
