@@ -353,10 +353,9 @@ namespace FwUtils
 
                string prodName = device.Generation == 0 ? "Product" : $"Product_G{device.Generation}";
                
-               foreach (var (order, hexFileInfo) in device.HexFiles)
+               foreach (var (order, hex) in device.HexFiles)
                {
-                  var hex = hexFileInfo;
-                  FileInfo hexFileInfo1 = new FileInfo(hex.path);
+                  FileInfo hexFileInfo = new FileInfo(hex.path);
                   // The Type and Subtype attributes written later carry the values from the last
                   // successfully parsed hex, or the device entry's when no hex parses.
                   if (GetTypeAndRevision(hex.path, out int hexType, out int hexSubType, out int revision))
@@ -364,7 +363,6 @@ namespace FwUtils
                      type = hexType;
                      subType = hexSubType;
                      string strDate;
-                     var fileVersion = hex.date;
                      var svnDate = LoadDateSvn(hex.path);
                      if (svnDate != null)
                      {
@@ -372,9 +370,9 @@ namespace FwUtils
                      }
                      else
                      {
-                        strDate = string.IsNullOrEmpty(fileVersion)
-                           ? hexFileInfo1.LastWriteTime.ToShortDateString()
-                           : fileVersion;
+                        strDate = string.IsNullOrEmpty(hex.date)
+                           ? hexFileInfo.LastWriteTime.ToShortDateString()
+                           : hex.date;
                      }
                      // The date is parsed back with the current culture, the same culture
                      // ToShortDateString used. A differently formatted explicit date in the input
@@ -386,10 +384,10 @@ namespace FwUtils
                      }
                      sb.AppendLine($"      <{prodName} Name=\"{description.Name.Replace("\"", "'")}\" Revision=\"{revision}\" Date=\"{strDate}\" />");
                      // The attribute is written only for a positive fragment length.
-                     var chip = hex.customCodeFreqFragmentLen > 0
+                     var customFrLenAttr = hex.customCodeFreqFragmentLen > 0
                         ? $" CustomCodeFreqFragmentLen=\"{hex.CustomCodeFreqFragmentLenStr}\""
                         : String.Empty;
-                     infos.Add($"        <Hex Path=\"{hexFileInfo1.Name}\" Revision=\"{revision}\" Date=\"{strDate}\" Order=\"{hex.Order}\" Chip=\"{hex.chip}\"{chip} />");
+                     infos.Add($"        <Hex Path=\"{hexFileInfo.Name}\" Revision=\"{revision}\" Date=\"{strDate}\" Order=\"{hex.Order}\" Chip=\"{hex.chip}\"{customFrLenAttr} />");
                      files.Add($"      <Hex Revision=\"{revision}\" Date=\"{strDate}\" Order=\"{hex.Order}\" />");
                      
                   }
