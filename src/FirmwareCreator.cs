@@ -56,8 +56,7 @@ namespace FwUtils
       private static string GetKeyFor(string name, string desc, int generation)
       {
          string gen = generation > 0 ? $"_gen{generation}" : string.Empty;
-         string key = name + gen + (string.IsNullOrWhiteSpace(desc) ? string.Empty : "(" + desc + ")");
-         return key;
+         return name + gen + (string.IsNullOrWhiteSpace(desc) ? string.Empty : "(" + desc + ")");
       }
 
       public static bool Create(IEnumerable<HexFileInfo> inputs,
@@ -586,7 +585,7 @@ namespace FwUtils
                // A missing attribute converts to 0 instead of throwing.
                int type = Convert.ToInt32(node.Attributes?["Type"]?.InnerText);
                int subType = Convert.ToInt32(node.Attributes?["Subtype"]?.InnerText);
-               string key = node.Attributes?["LocKey"]?.InnerText;
+               string locKey = node.Attributes?["LocKey"]?.InnerText;
                string desc = node.Attributes?["Desc"]?.InnerText;
 
                // A missing or unparsable date falls back to the current time, which makes that
@@ -609,7 +608,7 @@ namespace FwUtils
                if (subProducts.ContainsKey(skey))
                   throw new GetSubProductsException(string.Format(LocString.KeyToString(@"@+DownloaderID158"), firmwarePath));
 
-               subProducts.Add(skey, new SubProductsDescription(name, date, type, subType, key, hexes));
+               subProducts.Add(skey, new SubProductsDescription(name, date, type, subType, locKey, hexes));
             }
          }
 
