@@ -1069,13 +1069,13 @@ namespace FwUtils
 
          try
          {
-            var urlResult = ExternalProgramStart.StartOneString("svn.exe", parameters);
-            int index = urlResult.IndexOf("Last Changed Date: ", StringComparison.Ordinal);
+            var svnInfo = ExternalProgramStart.StartOneString("svn.exe", parameters);
+            int index = svnInfo.IndexOf("Last Changed Date: ", StringComparison.Ordinal);
             if (index > -1)
             {
                // This takes 24 characters after the label, enough for a date and time followed by
                // the offset. A shorter output throws, is caught below, and yields null.
-               string strDate = urlResult.Substring(index + "Last Changed Date: ".Length, 24).Trim();
+               string strDate = svnInfo.Substring(index + "Last Changed Date: ".Length, 24).Trim();
                int indexGMT = strDate.IndexOf("+", StringComparison.Ordinal);
                if (indexGMT > -1)
                {
